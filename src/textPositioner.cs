@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class textPositioner : MonoBehaviour
+{
+    public Transform textPosition;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Copies the target's full position, z included, each frame. Without a target nothing
+        // moves.
+        if(textPosition != null)
+        {
+            Vector3 pos = this.transform.position;
+            pos = textPosition.position;
+            transform.position = pos;
+        }
+    }
+}
