@@ -109,7 +109,7 @@ static class Program
         attack.anim = animator;
         attack.hitBox = hitboxCollider;
         attack.maxAttackTimer = 0.3f;
-        attack.maxCooldownTimer = 0.1f;
+        attack.maxCooldownTimer = 0.3f;
         attack.maxComboTimer = 1;
         var darkBall = player.AddComponent<DarkEnergyBall>();
         darkBall.ballPrefab = ballPrefab;

@@ -57,10 +57,8 @@ namespace UnityEngine
 
         public static void Step(float dt = 1 / 60f)
         {
-            var live = Behaviours();
-            foreach (MonoBehaviour b in live.Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
-
             Time.deltaTime = Time.fixedDeltaTime = dt;
+            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
             foreach (MonoBehaviour b in Behaviours()) Send(b, "FixedUpdate");
             PhysicsStep(dt);
             Time.time += dt;
@@ -187,7 +185,7 @@ namespace UnityEngine
             GameObject g = obj as GameObject ?? ((Component)obj).gameObject;
             foreach (Transform t in g.transform.SelfAndDescendants().ToList())
             {
-                foreach (Component comp in t.gameObject.components.ToList()) DestroyNow(comp);
+                foreach (Component comp in t.gameObject.components.Where(c => !(c is Transform)).ToList()) DestroyNow(comp);
                 t.gameObject.destroyed = t.destroyed = true;
                 Scene.Remove(t.gameObject);
             }

@@ -28,6 +28,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject copy = source.CloneInto(map, null);
+            copy.name += "(Clone)";
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             copy.RemapFields(map);
