@@ -37,7 +37,7 @@ namespace UnityEngine
             Input.held.Clear(); Input.before.Clear(); Input.buttons.Clear(); Input.buttonsBefore.Clear();
             Time.time = Time.deltaTime = 0; Time.fixedDeltaTime = 0.02f;
             Physics2D.gravity = new Vector2(0, -9.81f); Physics2D.ignored.Clear();
-            SceneManager.active = "";
+            SceneManager.Reset();
             Random.rng = new System.Random(0);
             Screen.width = 1920; Screen.height = 1080; Screen.fullScreen = true;
             Screen.resolutions = new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };

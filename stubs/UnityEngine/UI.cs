@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public class UnityEvent
     {
@@ -26,11 +27,19 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
     }
 
+    public enum LoadSceneMode { Single, Additive }
+
     public static class SceneManager
     {
         internal static string active = "";
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        internal static void Reset() { active = ""; sceneLoaded = null; }
         public static Scene GetActiveScene() => new Scene { name = active };
-        public static void LoadScene(string sceneName) => active = sceneName;
+        public static void LoadScene(string sceneName)
+        {
+            active = sceneName;
+            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
+        }
     }
 }
 
