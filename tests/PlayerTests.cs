@@ -32,6 +32,11 @@ public class PlayerTests : Scene
         Host.Hold(KeyCode.D);
         Host.Step();
         Assert.Equal(8, rb.velocity.x);
+        p.GetComponent<KnockBack>().knocked = true;
+        Host.Step();
+        Assert.Equal(0, rb.velocity.x);
+        Run(0.3f);
+        Assert.Equal(8, rb.velocity.x);
         p.GetComponent<Health>().health = 0;
         Host.Step();
         Assert.Equal(0, rb.velocity.x);

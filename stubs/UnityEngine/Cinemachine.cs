@@ -41,7 +41,6 @@ namespace UnityEngine.Playables
 
     public struct Playable
     {
-        internal PlayableBehaviour behaviour;
         internal int[] inputs;
         public int GetInputCount() => inputs[0];
     }
@@ -50,9 +49,8 @@ namespace UnityEngine.Playables
     {
         Playable playable;
         public static ScriptPlayable<T> Create(PlayableGraph graph, int inputCount = 0) =>
-            new ScriptPlayable<T> { playable = new Playable { behaviour = new T(), inputs = new[] { inputCount } } };
+            new ScriptPlayable<T> { playable = new Playable { inputs = new[] { inputCount } } };
         public void SetInputCount(int value) => playable.inputs[0] = value;
-        public T GetBehaviour() => (T)playable.behaviour;
         public static implicit operator Playable(ScriptPlayable<T> p) => p.playable;
     }
 }

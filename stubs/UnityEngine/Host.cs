@@ -182,7 +182,8 @@ namespace UnityEngine
                 c.gameObject.components.Remove(c);
                 return;
             }
-            GameObject g = obj as GameObject ?? ((Component)obj).gameObject;
+            GameObject g = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (g == null) { obj.destroyed = true; return; }
             foreach (Transform t in g.transform.SelfAndDescendants().ToList())
             {
                 foreach (Component comp in t.gameObject.components.Where(c => !(c is Transform)).ToList()) DestroyNow(comp);

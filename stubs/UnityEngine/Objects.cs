@@ -381,8 +381,7 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public Shader shader { get; }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public void SetVector(string n, Vector4 v) => values[n] = v;
         public void SetFloat(string n, float v) => values[n] = v;
         public void SetColor(string n, Color v) => values[n] = v;
