@@ -80,8 +80,8 @@ namespace UnityEngine
             Input.buttonsBefore = new HashSet<string>(Input.buttons);
         }
 
-        static List<MonoBehaviour> Behaviours() => Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-            .OfType<MonoBehaviour>().Where(b => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy).ToList();
+        static List<MonoBehaviour> Behaviours() =>
+            Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 
         internal static IEnumerable<T> Colliders<T>() where T : Component, IBox =>
             Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => c.Live);

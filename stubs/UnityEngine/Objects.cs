@@ -188,7 +188,7 @@ namespace UnityEngine
             }
         }
 
-        Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
+        public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
         public Vector3 position
         {
@@ -207,7 +207,6 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        internal Vector3 worldScale => lossyScale;
         public Vector3 right => rotation * Vector3.right;
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
     }

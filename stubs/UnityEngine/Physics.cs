@@ -35,11 +35,11 @@ namespace UnityEngine
         public Vector2 size = new Vector2(1, 1);
         internal override Vector3 Center
         {
-            get { Vector3 s = transform.worldScale; return transform.position + transform.rotation * new Vector3(offset.x * s.x, offset.y * s.y, 0); }
+            get { Vector3 s = transform.lossyScale; return transform.position + transform.rotation * new Vector3(offset.x * s.x, offset.y * s.y, 0); }
         }
         internal override Vector2 Extents
         {
-            get { Vector3 s = transform.worldScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); }
+            get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); }
         }
     }
 
@@ -123,7 +123,7 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
         public bool Live => enabled && gameObject.activeInHierarchy;
         public bool Trigger => isTrigger;
-        Vector3 Half { get { Vector3 s = Vector3.Scale(transform.worldScale, size); return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2; } }
+        Vector3 Half { get { Vector3 s = Vector3.Scale(transform.lossyScale, size); return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2; } }
         public Vector3 Min => transform.position - Half;
         public Vector3 Max => transform.position + Half;
     }
