@@ -84,7 +84,7 @@ namespace UnityEngine
             Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 
         internal static IEnumerable<T> Colliders<T>() where T : Component, IBox =>
-            Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => c.Live);
+            Scene.SelectMany(g => g.components).OfType<T>().Where(c => c.Live);
 
         static void PhysicsStep(float dt)
         {
