@@ -47,7 +47,6 @@ public class PlayerTests : Scene
     {
         var p = Player();
         var rb = p.GetComponent<Rigidbody2D>();
-        rb.gravityScale = 1;
         Host.Step();
         Assert.True(p.GetComponent<Jump>().grounded);
         Press(KeyCode.Space);
@@ -60,6 +59,13 @@ public class PlayerTests : Scene
         float falling = rb.velocity.y;
         Press(KeyCode.Space);
         Assert.True(rb.velocity.y < falling);
+        Run(1);
+        Assert.Equal(0, p.transform.position.y, 3);
+        Assert.True(p.GetComponent<Jump>().grounded);
+        Press(KeyCode.Space);
+        Run(0.2f);
+        Press(KeyCode.Space);
+        Assert.Equal(15 - 50 / 60f, rb.velocity.y, 3);
     }
 
     [Fact]
@@ -100,17 +106,21 @@ public class PlayerTests : Scene
     [Fact]
     public void P4_Pressing_down_on_a_platform_ignores_its_collision_for_a_while()
     {
-        var player = Target(0, 0.5f);
+        var player = Target(0, 0.6f);
+        Add<Rigidbody2D>(player);
         var platform = Make("Platform");
         var solid = Box(platform, 4, 0.2f);
         var effector = Add<PlatformEffector2D>(platform, e => e.rotationalOffset = 180);
         var vp = Add<verticalPlatform>(platform, v => v.maxTimeToReactivate = 0.5f);
         Box(Make("Trigger", "Untagged", platform.transform, 0, 0.5f), 4, 1, true).gameObject.AddComponent<verticalPlatformTrigger>();
         var body = player.GetComponent<Collider2D>();
+        Run(0.2f);
+        Assert.Equal(0.6f, player.transform.position.y, 3);
         Press(KeyCode.S);
         Assert.True(vp.hasPlayerOnIt);
         Assert.True(Physics2D.GetIgnoreCollision(solid, body));
         Run(0.6f);
+        Assert.True(player.transform.position.y < 0);
         Assert.False(Physics2D.GetIgnoreCollision(solid, body));
         Press(KeyCode.Space);
         Assert.Equal(0, effector.rotationalOffset);

@@ -124,8 +124,7 @@ public abstract class Scene : IDisposable
         var p = Make("Player", "Player", null, x, y);
         p.layer = PlayerLayer;
         Make("Keybinding", "Untagged", p.transform).AddComponent<KeyBinding>();
-        // The stand-in has no collision response: on the ground, the player is held up by the inspector.
-        Add<Rigidbody2D>(p, r => r.gravityScale = ground ? 0 : 1);
+        Add<Rigidbody2D>(p);
         Box(p, 0.5f, 1);
         var anim = Add<Animator>(p);
         Add<horizontalMovement>(p, m => { m.moveSpeed = 8; m.canTurn = true; });

@@ -94,7 +94,10 @@ namespace UnityEngine
                 if (rb != null)
                 {
                     rb.velocity += Physics2D.gravity * rb.gravityScale * dt;
+                    Collider2D own = g.components.OfType<Collider2D>().FirstOrDefault(c => c.Live && !c.isTrigger);
+                    float bottom = own != null ? own.Min.y : 0;
                     g.transform.position += (Vector3)(rb.velocity * dt);
+                    if (own != null && rb.velocity.y <= 0) Land(rb, own, bottom);
                 }
                 Rigidbody body = g.GetComponent<Rigidbody>();
                 if (body != null)
@@ -114,6 +117,19 @@ namespace UnityEngine
             foreach (var pair in touching.Keys.Where(p => !now.ContainsKey(p)).ToList())
                 if (Alive(pair)) Touch(pair, "Exit");
             touching = now;
+        }
+
+        /// <summary>Sets a body that moved down onto the solid top of an object without a body down on that top.</summary>
+        static void Land(Rigidbody2D rb, Collider2D own, float bottomBefore)
+        {
+            Collider2D ground = Colliders<Collider2D>()
+                .Where(c => !c.isTrigger && c.gameObject.GetComponent<Rigidbody2D>() == null && !Physics2D.ignored.Contains((own, c))
+                    && bottomBefore >= c.Max.y - 1e-4f && own.Min.y < c.Max.y && own.Min.x < c.Max.x && c.Min.x < own.Max.x)
+                .OrderByDescending(c => c.Max.y).FirstOrDefault();
+            if (ground == null) return;
+            Vector3 p = rb.transform.position;
+            rb.transform.position = new Vector3(p.x, ground.Max.y + (p.y - own.Min.y), p.z);
+            rb.velocity = new Vector2(rb.velocity.x, 0);
         }
 
         static void Pairs(List<IBox> boxes, Dictionary<(IBox, IBox), bool> now, Func<IBox, IBox, bool> allowed)

@@ -1,5 +1,5 @@
 // Stand-in for Unity's 2D and 3D physics (UnityEngine): not Unity. Boxes are axis-aligned; bodies fall
-// and move by their velocity, with no collision response.
+// and move by their velocity, and a 2D body lands on a solid top; there is no other collision response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
