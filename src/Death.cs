@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Watches Health. The player tells SaveLoad it was killed; an enemy faints, and gets up with full
-/// health after maxTimeToRecover unless an execution has begun.
+/// health after maxTimeToRecover unless it has been executed. The countdown goes on while an
+/// execution runs (executing, set by Vymyceni, whose press gives it the full time again).
 /// </summary>
 public class Death : MonoBehaviour
 {
@@ -40,7 +41,7 @@ public class Death : MonoBehaviour
             fainted = true;
             timeToRecover = maxTimeToRecover;
         }
-        else if (fainted && !executing && !executed)
+        else if (fainted && !executed)
         {
             timeToRecover -= Time.deltaTime;
             if (timeToRecover <= 0)

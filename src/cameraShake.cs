@@ -1,12 +1,13 @@
 using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// On the main camera. Shake, run by StartCoroutine: each frame for duration seconds the camera
+/// stands a random x and y within ±magnitude from where it was when the shake began, then it goes
+/// back there.
+/// </summary>
 public class cameraShake : MonoBehaviour
 {
-    /// <summary>
-    /// Run by StartCoroutine: each frame for duration seconds the camera stands a random x and y
-    /// within ±magnitude from where it was when the shake began, then it goes back there.
-    /// </summary>
     public IEnumerator Shake(float duration, float magnitude)
     {
         Vector3 originalPosition = transform.position;

@@ -222,17 +222,17 @@ public class FighterTests : Scene
     }
 
     [Fact]
-    public void F7_An_execution_under_way_or_done_keeps_it_down()
+    public void F7_Only_the_execution_done_keeps_it_down()
     {
         var dummy = Dummy();
         var death = dummy.GetComponent<Death>();
         dummy.GetComponent<Health>().health = 0;
         Host.Step();
         death.executing = true;
-        Run(4);
-        Assert.True(death.fainted);
-        Assert.Equal(3, death.timeToRecover);
-        death.executing = false;
+        Run(3.1f);
+        Assert.False(death.fainted);
+        dummy.GetComponent<Health>().health = 0;
+        Host.Step();
         death.executed = true;
         Run(4);
         Assert.True(death.fainted);

@@ -133,16 +133,17 @@ public class PresentationTests : Scene
     [Fact]
     public void V8_Tutorial_hints_keep_health_and_move_on_after_the_execution()
     {
-        var player = Target(-10);
+        var player = Player(-10);
         var health = player.GetComponent<Health>();
-        Make("Keybinding", "Untagged", player.transform).AddComponent<KeyBinding>();
         var companionText = Add<Text>(Make("CompanionText"));
         var hint = Add<textEventHandler>(Make("Hint", "Untagged", null, 0), h =>
         {
             h.abilities = textEventHandler._abilities.jump; h.text = "Press # to jump"; h.companionText = companionText;
         });
         Box(hint.gameObject, 2, 2, true);
-        var dummy = Dummy(20);
+        var dummy = Dummy(10.8f);
+        var dummyHealth = dummy.GetComponent<Health>();
+        dummyHealth.health = dummyHealth.maxHealth = 2;
         var enemy = Make("Enemy", "Untagged", null, 50);
         var tutorial = Add<tutorialController>(Make("Tutorial"), t =>
         {
@@ -156,16 +157,25 @@ public class PresentationTests : Scene
         health.health = 1;
         player.transform.position = Vector3.zero;
         Host.Step();
-        Assert.Equal(10, health.health);
+        Assert.Equal(3, health.health);
         Assert.Equal("Press Space to jump", companionText.text);
         Assert.Equal(Vector3.zero, GameObject.Find("Label").transform.position);
-        dummy.GetComponent<Health>().health = 0;
-        Host.Step();
-        dummy.GetComponent<Death>().executing = true;
-        Host.Step();
+        player.transform.position = new Vector3(10, 0, 0);
+        Press(KeyCode.X);
+        Run(0.4f);
+        Host.Hold(KeyCode.D);
+        Run(0.25f);
+        Press(KeyCode.X);
+        Run(0.4f);
+        Assert.True(dummy.GetComponent<Death>().fainted);
         Assert.Equal("Now press E", companionText.text);
-        dummy.GetComponent<Death>().executed = true;
-        Host.Step();
+        Host.Hold(KeyCode.D);
+        Run(0.15f);
+        Press(KeyCode.E);
+        player.GetComponent<Animator>().Play("character_vymyceni");
+        Run(2);
+        Assert.True(dummy.GetComponent<Death>().executed);
+        Assert.Equal("Well done", companionText.text);
         Assert.Equal(30, enemy.transform.position.x);
         player.transform.position = new Vector3(-30, 0, 0);
         Host.Step();
