@@ -29,8 +29,9 @@ public class Wall : MonoBehaviour
         }
 
 
-        // Every Wall runs this on the same Jump, so each one adds deltaTime to timeToFall.
-        if (jump.stayInAir == true)
+        // Every Wall shares the one Jump, so only the wall the player is attached to counts
+        // timeToFall.
+        if (hasPlayerAttached && jump.stayInAir == true)
         {
               jump.timeToFall += 1 * Time.deltaTime;
             jump.movement.freezeMovement = true;

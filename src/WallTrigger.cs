@@ -24,11 +24,13 @@ public class WallTrigger : MonoBehaviour
     {
         if(other.tag == "Player")
         {
-            // Leaving the wall releases the hold so the player is not left frozen off it.
+            // Leaving the wall releases the hold so the player is not left frozen off it, and
+            // the next cling gets the full waiting time.
             if(wall.jump.stayInAir == true)
             {
                 wall.jump.stayInAir = false;
             }
+            wall.jump.timeToFall = 0;
             wall.hasPlayerAttached = false;
         }
     }

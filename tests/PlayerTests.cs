@@ -69,13 +69,17 @@ public class PlayerTests : Scene
     }
 
     [Fact]
-    public void P3_Clings_to_a_wall_jumps_off_higher_and_lets_go_outside()
+    public void P3_Clings_to_a_wall_jumps_off_higher_lets_go_outside_and_clings_again_for_the_waiting_time()
     {
-        var p = Player(0, 5, ground: false);
+        var p = Player();
         var jump = p.GetComponent<Jump>();
-        jump.wallJumpMaxWaitingTime = 1;
-        var wall = Add<Wall>(Make("Wall", "Untagged", null, 0.5f, 5));
-        Box(Make("Trigger", "Untagged", wall.transform), 1, 30, true).gameObject.AddComponent<WallTrigger>();
+        jump.wallJumpMaxWaitingTime = 0.4f;
+        var walls = new Wall[2];
+        for (int i = 0; i < 2; i++)
+        {
+            walls[i] = Add<Wall>(Make("Wall", "Untagged", null, 0.5f + 20 * i, 1.5f));
+            Box(Make("Trigger", "Untagged", walls[i].transform), 1, 4, true).gameObject.AddComponent<WallTrigger>();
+        }
         Host.Hold(KeyCode.Space);
         Run(0.05f);
         Assert.True(jump.stayInAir);
@@ -85,22 +89,16 @@ public class PlayerTests : Scene
         Host.Step();
         Press(KeyCode.Space);
         Assert.Equal(15 * 1.5f - 50 / 60f, p.GetComponent<Rigidbody2D>().velocity.y, 3);
-        p.transform.position = new Vector3(20, 5, 0);
-        Host.Step();
-        Assert.False(jump.stayInAir);
-        Assert.False(wall.hasPlayerAttached);
-    }
-
-    [Fact]
-    public void P3_Drops_off_the_wall_after_the_waiting_time()
-    {
-        var p = Player(0, 5, ground: false);
-        var wall = Add<Wall>(Make("Wall", "Untagged", null, 0.5f, 5));
-        Box(Make("Trigger", "Untagged", wall.transform), 1, 30, true).gameObject.AddComponent<WallTrigger>();
-        Host.Hold(KeyCode.Space);
         Run(0.3f);
-        Assert.False(p.GetComponent<Jump>().stayInAir);
-        Assert.True(p.GetComponent<Jump>().falling);
+        Assert.False(jump.stayInAir);
+        Assert.False(walls[0].hasPlayerAttached);
+        Run(1);
+        Host.Hold(KeyCode.Space);
+        Run(0.35f);
+        Assert.True(jump.stayInAir);
+        Run(0.1f);
+        Assert.False(jump.stayInAir);
+        Assert.True(jump.falling);
     }
 
     [Fact]
