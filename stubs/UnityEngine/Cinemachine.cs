@@ -59,7 +59,7 @@ namespace UnityEngine.Timeline
 {
     public class TimelineAsset
     {
-        public enum MediaType { Animation, Audio, Texture, Video, Script, Hybrid, Group }
+        public enum MediaType { Script }
     }
 
     public class TimelineClip

@@ -32,7 +32,6 @@ namespace UnityEngine
         {
             Scene = new List<GameObject>(); coroutines.Clear(); doomed.Clear(); touching.Clear();
             LayerNames = new string[32];
-            new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" }.CopyTo(LayerNames, 0);
             Clicks.Clear(); Drawn.Clear(); Log.Clear(); BlitMaterial = null; QuitRequested = false;
             Input.held.Clear(); Input.before.Clear(); Input.buttons.Clear(); Input.buttonsBefore.Clear();
             Time.time = Time.deltaTime = 0; Time.fixedDeltaTime = 0.02f;
@@ -58,6 +57,8 @@ namespace UnityEngine
         public static void Step(float dt = 1 / 60f)
         {
             Time.deltaTime = Time.fixedDeltaTime = dt;
+            // A coroutine started during this frame is first resumed in the next frame's pass.
+            List<Coroutine> waiting = coroutines.ToList();
             foreach (MonoBehaviour b in Behaviours().Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
             foreach (MonoBehaviour b in Behaviours()) Send(b, "FixedUpdate");
             PhysicsStep(dt);
@@ -65,7 +66,7 @@ namespace UnityEngine
 
             foreach (MonoBehaviour b in Behaviours()) Send(b, "Update");
             foreach (Animator a in Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Animator>().ToList()) a.UpdateStates();
-            foreach (Coroutine c in coroutines.ToList())
+            foreach (Coroutine c in waiting)
                 if (!c.owner || !c.owner.gameObject.activeInHierarchy || !c.routine.MoveNext()) coroutines.Remove(c);
 
             Drawn.Clear();

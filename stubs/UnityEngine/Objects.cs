@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { DontSave = 52, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -54,7 +54,7 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
 
-        public GameObject(string name = "New Game Object")
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
@@ -124,8 +124,8 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public string tag => gameObject.tag;
+        public override string name { get => gameObject.name; }
         internal bool awoken, started;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(string type) => gameObject.GetComponent(type);
@@ -358,7 +358,7 @@ namespace UnityEngine
         {
             internal ParticleSystem system;
             public float frequency { get => system.noiseFrequency; set => system.noiseFrequency = value; }
-            public float scrollSpeed { get => system.noiseScrollSpeed; set => system.noiseScrollSpeed = value; }
+            public float scrollSpeed { set => system.noiseScrollSpeed = value; }
             public float strength { get => system.noiseStrength; set => system.noiseStrength = value; }
         }
     }
@@ -388,7 +388,6 @@ namespace UnityEngine
         public Vector4 GetVector(string n) => (Vector4)values[n];
         public float GetFloat(string n) => (float)values[n];
         public Color GetColor(string n) => (Color)values[n];
-        public Texture GetTexture(string n) => (Texture)values[n];
     }
 
     public static class Graphics

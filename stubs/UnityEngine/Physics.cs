@@ -6,8 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode2D { Impulse }
+    public enum ForceMode { Force }
 
     /// <summary>What the host's physics step and queries need of a collider: an axis-aligned box.</summary>
     public interface IBox
@@ -52,8 +52,7 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float mass = 1, gravityScale = 1, angularVelocity;
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force / mass;
         public void AddTorque(float torque) => angularVelocity += torque / mass * Time.fixedDeltaTime;
     }
 
@@ -133,7 +132,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1;
         public bool useGravity = true;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
-            velocity += force / mass * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += force / mass * Time.fixedDeltaTime;
     }
 }
