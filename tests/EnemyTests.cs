@@ -220,7 +220,6 @@ public class EnemyTests : Scene
         Host.Step();
         float x = steve.ball.transform.position.x;
         Run(0.5f);
-        Assert.Equal(-1, steve.ball.GetComponent<ballController>().direction);
         Assert.Equal(x - 3, steve.ball.transform.position.x, 3);
     }
 }

@@ -53,15 +53,22 @@ public class FighterTests : Scene
     }
 
     [Fact]
-    public void F1_Nothing_moves_while_paused_and_a_fainted_enemy_stops()
+    public void F1_Paused_it_neither_turns_nor_spots_and_a_fainted_enemy_stops()
     {
         Level(50);
-        Press(KeyCode.Escape);
-        Run(0.5f);
-        Assert.Equal(0, body.velocity.x);
-        Press(KeyCode.Escape);
+        var e = enemy.GetComponent<enemyBehaviour>();
         Run(0.1f);
         Assert.Equal(2, body.velocity.x);
+        Press(KeyCode.Escape);
+        enemy.transform.position = new Vector3(99.8f, 0, 0);
+        player.transform.position = new Vector3(110, 0, 0);
+        Run(3.5f);
+        Assert.Equal(1, enemy.transform.localScale.x);
+        Assert.Equal(2, body.velocity.x);
+        Assert.False(e.playerSpotted);
+        Press(KeyCode.Escape);
+        Run(0.1f);
+        Assert.True(e.playerSpotted);
         enemy.GetComponent<Health>().health = 0;
         Run(0.1f);
         Assert.Equal(0, body.velocity.x);

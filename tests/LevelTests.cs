@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -118,9 +117,16 @@ public class LevelTests : Scene
         SceneManager.LoadScene("Level1");
         Host.Step();
         Assert.Equal("Level1", SceneManager.GetActiveScene().name);
+        var saving = GameObject.FindGameObjectWithTag("Saving").GetComponent<SaveLoad>();
+        var score = saving.GetComponent<Score>();
+        score.seconds = 41.6f;
         p.transform.position = Vector3.zero;
         Host.Step();
         Assert.Equal("Level2", SceneManager.GetActiveScene().name);
-        Assert.Equal(2, File.ReadAllLines(data + "/cache/011000100111010101100111.bug").Length);
+        SceneManager.LoadScene("Level1");
+        score.seconds = 0;
+        saving.Load(false, "player");
+        Assert.Equal("Level2", SceneManager.GetActiveScene().name);
+        Assert.Equal(42, score.seconds);
     }
 }

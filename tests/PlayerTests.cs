@@ -32,9 +32,12 @@ public class PlayerTests : Scene
         Host.Hold(KeyCode.D);
         Host.Step();
         Assert.Equal(8, rb.velocity.x);
-        p.GetComponent<KnockBack>().knocked = true;
-        Host.Step();
-        Assert.Equal(0, rb.velocity.x);
+        var knock = p.GetComponent<KnockBack>();
+        knock.knockDirection = -1;
+        knock.knocked = true;
+        float x = p.transform.position.x;
+        Run(0.1f);
+        Assert.True(p.transform.position.x < x);
         Run(0.3f);
         Assert.Equal(8, rb.velocity.x);
         p.GetComponent<Health>().health = 0;

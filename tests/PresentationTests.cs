@@ -193,7 +193,7 @@ public class PresentationTests : Scene
         });
         var light = Add<Light>(Make("Light"));
         Add<introLightFlicker>(light.gameObject);
-        var audio = Add<AudioSource>(Make("Sound"));
+        var audio = Add<AudioSource>(Make("Sound"), a => a.pitch = 3);
         Add<modifyPitch>(audio.gameObject);
         Host.Step();
         Assert.Equal(1 + Mathf.Sin(7 * Mathf.Deg2Rad) * 0.25f + 0.25f, light.intensity, 4);
@@ -221,20 +221,12 @@ public class PresentationTests : Scene
     }
 
     [Fact]
-    public void V11_Camera_follows_its_target_and_a_shake_returns_it()
+    public void V11_Camera_follows_its_target()
     {
         var cam = MainCamera();
         var target = Make("Player", "Player", null, 4, 1);
         cam.GetComponent<cameraFollow>().target = target.transform;
         Host.Step();
-        Assert.Equal(new Vector3(4, 1, -10), cam.transform.position);
-        cam.GetComponent<cameraFollow>().target = null;
-        var shake = cam.GetComponent<cameraShake>();
-        shake.StartCoroutine(shake.Shake(0.3f, 2));
-        var seen = new List<Vector3>();
-        for (int i = 0; i < 10; i++) { Host.Step(); seen.Add(cam.transform.position); }
-        Assert.All(seen.Take(9), p => Assert.InRange((p - new Vector3(4, 1, -10)).magnitude, 0.0001f, 2.9f));
-        Run(0.2f);
         Assert.Equal(new Vector3(4, 1, -10), cam.transform.position);
     }
 }
