@@ -114,16 +114,11 @@ public class Vymyceni : MonoBehaviour
                             }
 
                         }
-                        // Ending the active phase, including by knockback, adds one to the door
-                        // count.
+                        // The active phase ends after maxActiveTime or on a knockback.
                         if (activeTimer >= maxActiveTime || k.knocked == true)
                         {
                             active = false;
                             activeTimer = 0;
-                            if (script != null)
-                            {
-                                script.currentEnemyCount += 1;
-                            }
                         }
                     }
                 }
@@ -145,12 +140,16 @@ public class Vymyceni : MonoBehaviour
                 if (execute == true)
                 {
                     executeTimer += 1 * Time.deltaTime;
-                    // The target is marked executed, and a shake started, on frames where
-                    // executeTimer is between 0.2 and 0.25 s.
-                    if (executeTimer >= 0.2f && executeTimer <= 0.25f)
+                    // Once executeTimer reaches 0.2 s the target is marked executed, one shake is
+                    // started and the execution adds one to the door count.
+                    if (executeTimer >= 0.2f && d.executed == false)
                     {
                         d.executed = true;
                         StartCoroutine(Camera.main.GetComponent<cameraShake>().Shake(0.45f, 5));
+                        if (script != null)
+                        {
+                            script.currentEnemyCount += 1;
+                        }
                     }
                     // Zooms back out at 75 per second, then snaps exactly to the rest z.
                     if (cf.offset.z < offsetZ)

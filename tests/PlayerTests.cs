@@ -207,13 +207,17 @@ public class PlayerTests : Scene
         Assert.False(p.GetComponent<DarkEnergyBall>().attacking);
     }
 
+    static UIOpenDoorScript Door()
+    {
+        Make("BaseOpen");
+        return Add<UIOpenDoorScript>(Make("BaseClosed"), d => d.numberEnemy = Add<UnityEngine.UI.Text>(Make("Count")));
+    }
+
     [Fact]
     public void P8_Finishing_move_executes_zooms_shakes_and_counts_for_the_door()
     {
         var p = Player();
-        var door = Make("BaseClosed");
-        Make("BaseOpen");
-        var count = Add<UIOpenDoorScript>(door, d => d.numberEnemy = Add<UnityEngine.UI.Text>(Make("Count")));
+        var count = Door();
         var enemy = Dummy(1);
         var death = enemy.GetComponent<Death>();
         var follow = Camera.main.GetComponent<cameraFollow>();
@@ -229,6 +233,27 @@ public class PlayerTests : Scene
         Assert.NotEqual(new Vector3(0, 0, -10), Camera.main.transform.position - p.transform.position);
         Run(0.5f);
         Assert.Equal(-10, follow.offset.z);
+        Assert.Equal(new Vector3(), Camera.main.transform.position);
+        Assert.Equal(1, count.currentEnemyCount);
+    }
+
+    [Fact]
+    public void P8_A_knock_before_the_execution_counts_nothing_and_a_long_frame_still_executes()
+    {
+        var p = Player();
+        var count = Door();
+        var death = Dummy(1).GetComponent<Death>();
+        Host.Step();
+        Press(KeyCode.E);
+        p.GetComponent<Animator>().Play("character_vymyceni");
+        Run(0.6f);
+        p.GetComponent<KnockBack>().knocked = true;
+        Run(1.5f);
+        Assert.False(death.executed);
+        Assert.Equal(0, count.currentEnemyCount);
+        Press(KeyCode.E);
+        Run(1.5f, 0.15f);
+        Assert.True(death.executed);
         Assert.Equal(1, count.currentEnemyCount);
     }
 
