@@ -35,7 +35,7 @@ public class playerAttack : MonoBehaviour
     }
 
     // Update is called once per frame
-    void FixedUpdate()
+    void Update()
     {
         // Nothing runs while paused, dead, during Vymyceni, or while DarkEnergyBall is attacking.
         // All timers freeze meanwhile.
@@ -50,7 +50,7 @@ public class playerAttack : MonoBehaviour
                         anim.SetBool("attacking", attacking);
                         anim.SetBool("cooldown", cooldown);
 
-                        if (Input.GetKeyDown(keybinding.k_Attack) || Input.GetKeyDown(KeyCode.Keypad0) && cooldown == false)
+                        if ((Input.GetKeyDown(keybinding.k_Attack) || Input.GetKeyDown(KeyCode.Keypad0)) && cooldown == false)
                         {
                             anim.SetInteger("attackIndex", attackIndex);
                             attacking = true;
@@ -116,8 +116,8 @@ public class playerAttack : MonoBehaviour
                             {
                                 cooldown = false;
                                 cooldownTimer = 0;
-                                // The index moves on only when a cooldown finishes, so a press
-                                // during cooldown replays the same hit.
+                                // The index moves on only when a cooldown finishes, and a press
+                                // during cooldown is ignored.
                                 if (attackIndex < 3)
                                 {
                                     attackIndex++;

@@ -140,6 +140,8 @@ public class PlayerTests : Scene
         Assert.Equal(2, enemy.GetComponent<Health>().health);
         Assert.True(enemy.GetComponent<KnockBack>().knocked);
         Assert.False(hit.canDamage);
+        Press(KeyCode.X);
+        Assert.False(hit.canDamage);
         Run(0.3f);
         Press(KeyCode.X);
         Assert.Equal(2, anim.GetInteger("attackIndex"));
