@@ -35,6 +35,10 @@ public class Jump : MonoBehaviour
 
     Rigidbody2D rb;
 
+    // A jump press made on a frame without a physics step, kept for the next step.
+    bool keptJumpPress;
+    bool steppedThisFrame;
+
     Vymyceni v;
 
     public horizontalMovement movement;
@@ -58,6 +62,11 @@ public class Jump : MonoBehaviour
     void Update()
     {
         verticalSpeed = rb.velocity.y;
+        if (!steppedThisFrame && (Input.GetKeyDown(keybinding.k_Jump) || Input.GetKeyDown(KeyCode.JoystickButton1)))
+        {
+            keptJumpPress = true;
+        }
+        steppedThisFrame = false;
 
         // Landing clears falling, which is what allows a wall jump again.
         if(falling == true && grounded == true)
@@ -68,6 +77,7 @@ public class Jump : MonoBehaviour
 
     void FixedUpdate()
     {
+        steppedThisFrame = true;
         if (!gamemenu.Pause)
         {
             if (!death.noHealth)
@@ -79,9 +89,9 @@ public class Jump : MonoBehaviour
 
                 if (!v.active)
                 {
-                    // Key presses are read in FixedUpdate, so a press made on a frame with no
-                    // physics step can be missed.
-                    if ((Input.GetKeyDown(keybinding.k_Jump)) || Input.GetKeyDown(KeyCode.JoystickButton1))
+                    // Key presses are read in FixedUpdate; a press made on a frame with no
+                    // physics step is kept by Update for this step.
+                    if (keptJumpPress || (Input.GetKeyDown(keybinding.k_Jump)) || Input.GetKeyDown(KeyCode.JoystickButton1))
                     {
                         if (!stayInAir)
                         {
@@ -120,9 +130,8 @@ public class Jump : MonoBehaviour
                     {
                         if (wallJump == false)
                         {
-                            // Physics2D.gravity is global, so clinging with gravity zeroed affects
-                            // every rigidbody in the scene, not just the player.
-                            Physics2D.gravity = new Vector2(0, 0);
+                            // Only the player's own gravity is turned off while clinging.
+                            rb.gravityScale = 0;
                             rb.velocity = Vector2.zero;
                         }
                         else
@@ -130,11 +139,13 @@ public class Jump : MonoBehaviour
                             // -50 is the gravity this script restores; any other gravity setting
                             // is overwritten each step.
                             Physics2D.gravity = new Vector2(0, -50);
+                            rb.gravityScale = 1;
                         }
                     }
                     else
                     {
                         Physics2D.gravity = new Vector2(0, -50);
+                        rb.gravityScale = 1;
                         movement.freezeMovement = false;
                         if (grounded == true)
                         {
@@ -152,5 +163,6 @@ public class Jump : MonoBehaviour
                 }
             }
         }
+        keptJumpPress = false;
     }
 }
