@@ -96,13 +96,13 @@ public class Combat : MonoBehaviour
         Rigidbody HORB = ThisHitObject.GetComponent("Rigidbody") as Rigidbody;
             if(AnimationState == Combat.AnimationStates.AttackRight)
             {
-                // The force is scaled by deltaTime, so the push depends on frame rate: at 60 fps
-                // it is about 833.
-                HORB.AddForce(transform.right * Time.deltaTime * 50000);
+                // One push at any frame rate, the one the force gave at 60 fps over a 0.02 s
+                // physics step: an impulse of about 16.7.
+                HORB.AddForce(transform.right * 50000 / 60 * 0.02f, ForceMode.Impulse);
             }
             if(AnimationState == Combat.AnimationStates.AttackLeft)
             {
-                HORB.AddForce(-transform.right * Time.deltaTime * 50000);
+                HORB.AddForce(-transform.right * 50000 / 60 * 0.02f, ForceMode.Impulse);
             }
 
         // No more hits spawn until Update sees Idle again.

@@ -369,6 +369,8 @@ public class PlayerTests : Scene
         Host.HoldButtons("Attack_Right");
         Host.Step();
         Host.HoldButtons();
+        Vector3 Push() => ((HitObjectScript)Object.FindObjectsOfType(typeof(HitObjectScript))[0]).GetComponent<Rigidbody>().velocity;
+        var push = Push();
         Assert.Equal(Combat.AnimationStates.AttackRight, combat.AnimationState);
         Assert.True(anim.GetBool("Attack_Right"));
         Run(0.3f);
@@ -379,5 +381,8 @@ public class PlayerTests : Scene
         Assert.Equal(Combat.AnimationStates.Idle, combat.AnimationState);
         Run(0.5f);
         Assert.True(enemyGo == null);
+        Host.HoldButtons("Attack_Left");
+        Host.Step(1 / 30f);
+        Assert.Equal(-push.x, Push().x, 3);
     }
 }

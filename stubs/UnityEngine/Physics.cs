@@ -7,7 +7,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode2D { Impulse }
-    public enum ForceMode { Force }
+    public enum ForceMode { Force, Impulse }
 
     /// <summary>What the host's physics step and queries need of a collider: an axis-aligned box.</summary>
     public interface IBox
@@ -132,6 +132,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1;
         public bool useGravity = true;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += force / mass * Time.fixedDeltaTime;
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
     }
 }
