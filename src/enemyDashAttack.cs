@@ -109,12 +109,15 @@ public class enemyDashAttack : MonoBehaviour
                         }
                     }
 
-                    // A knockback ends the attack early and frees enemyBehaviour again.
+                    // A knockback ends the attack, and its dash, early and frees enemyBehaviour
+                    // again.
                     if (dashAttackTimer >= dashAttackMaxTimer || k.knocked)
                     {
                         dashAttackTimer = 0;
                         dashAttacking = false;
                         enemy.attacking = false;
+                        dashing = false;
+                        dashTimer = 0;
 
                         hitboxTime = 0;
                     }

@@ -95,6 +95,8 @@ public class FighterTests : Scene
         enemy.GetComponent<KnockBack>().knocked = true;
         Host.Step();
         Assert.False(dash.dashAttacking);
+        Run(2.05f);
+        Assert.Equal(-35, body.velocity.x);
     }
 
     [Fact]
