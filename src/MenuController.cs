@@ -119,16 +119,20 @@ public class MenuController : MonoBehaviour
 
         resolution = Screen.resolutions;
         print(resolution.Length);
+        int current = 0;
         for (int i = 0; i < resolution.Length; i++)
         {
             string option = (resolution[i].width + "x" + resolution[i].height).ToString();
             m_DropOptions.Add(option);
+            if (resolution[i].width == Screen.width && resolution[i].height == Screen.height)
+            {
+                current = i;
+            }
         }
         m_Dropdown.ClearOptions();
         m_Dropdown.AddOptions(m_DropOptions);
-        // Fixed index 21 assumes the display lists more than 21 resolutions, and the dropdown will
-        // clamp or show the wrong entry otherwise.
-        m_Dropdown.value = 21;
+        // The dropdown starts on the current resolution, or on the first one when it is not listed.
+        m_Dropdown.value = current;
 
 
     }
@@ -270,9 +274,8 @@ public class MenuController : MonoBehaviour
                 // Sorting ascending puts the lowest five times first; bestTimes needs at least
                 // five entries.
                 Array.Sort(saveload.GetComponent<Score>().bestTimes);
-                // Seconds mod 3600 divided by 60 gives minutes within the hour, so 3690 seconds
-                // shows "1.50 minutes" and whole hours are dropped.
-                playerTimes[i].text = (((saveload.GetComponent<Score>().bestTimes[i] % 3600) / 60).ToString("F2")) + " minutes";
+                // Seconds divided by 60 gives minutes, so 3690 seconds shows "61.50 minutes".
+                playerTimes[i].text = ((saveload.GetComponent<Score>().bestTimes[i] / 60).ToString("F2")) + " minutes";
             }
         }
 

@@ -23,9 +23,8 @@ public class ScoreBoard : MonoBehaviour {
     void Start () {
         saveload = GameObject.FindGameObjectWithTag("Saving").GetComponent<SaveLoad>();
         playerScore = saveload.GetComponent<Score>();
-        // The time in minutes within the current hour; for example 4500 s gives 900 % 3600 / 60 =
-        // 15 minutes. Whole hours are dropped.
-        finalScore = playerScore.seconds % 3600 / 60;
+        // The time in minutes; for example 4500 s gives 75 minutes.
+        finalScore = playerScore.seconds / 60;
 
 
         if (!Saved) {

@@ -131,11 +131,14 @@ public class Spikes : MonoBehaviour
     }
 
     /// <summary>
-    /// Any collider leaving resets the delay and the flag, not only the player.
+    /// The player leaving resets the delay and the flag.
     /// </summary>
-    void OnTriggerExit2D()
+    void OnTriggerExit2D(Collider2D other)
     {
-        timeToHurt = 0f;
-        hurt = false;
+        if (other.tag == "Player")
+        {
+            timeToHurt = 0f;
+            hurt = false;
+        }
     }
 }

@@ -51,9 +51,9 @@ public class enemyBlink : MonoBehaviour
                     mainLocation = transform.position; mainLocationSet = true;
                 }
 
-                // Falling more than 1 unit below mainLocation starts the return blink; afkTimer is
-                // never reset, so later falls return at once.
-                if (transform.position.y < mainLocation.y - 1)
+                // Falling more than 1 unit below the recorded mainLocation starts the return blink;
+                // afkTimer is never reset, so later falls return at once.
+                if (mainLocationSet && transform.position.y < mainLocation.y - 1)
                 {
                     afkTimer += 1 * Time.deltaTime;
                     if (afkTimer >= 0.1f)

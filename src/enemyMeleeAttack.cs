@@ -64,6 +64,8 @@ public class enemyMeleeAttack : MonoBehaviour
         {
             if (playerInMeleeRange && enemy.playerInFront)
             {
+                // Each return to range gives the full follow delay again.
+                followDelayTimer = 0;
                 if (!k.knocked)
                 {
                     enemy.attacking = true;

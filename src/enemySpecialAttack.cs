@@ -192,7 +192,7 @@ public class enemySpecialAttack : MonoBehaviour
             else
             {
                 // While fainted, the hitbox and animator flags are forced off every frame, and the
-                // timers and cooldown are cleared.
+                // timers, cooldown and hitbox window are cleared.
                 hitbox.enabled = false;
                 anim.SetBool("specialPreparation", false);
                 anim.SetBool("specialAttacking", false);
@@ -203,6 +203,8 @@ public class enemySpecialAttack : MonoBehaviour
                 specialAttackTimer = 0;
                 specialCooldown = false;
                 specialCooldownTime = 0;
+                hitboxActive = false;
+                hitboxTime = 0;
             }
         }
     }

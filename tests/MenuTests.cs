@@ -104,14 +104,14 @@ public class MenuTests : Scene
     }
 
     [Fact]
-    public void M4_Stats_panel_shows_the_five_best_times_sorted_as_minutes_in_the_hour()
+    public void M4_Stats_panel_shows_the_five_best_times_sorted_as_minutes()
     {
         Build();
         saveload.GetComponent<Score>().bestTimes = new float[] { 300, 60, 3690, 120, 240 };
         menu.Stats();
         Host.Step();
         Assert.True(menu.StatsContent.activeSelf);
-        Assert.Equal(new[] { "1.00 minutes", "2.00 minutes", "4.00 minutes", "5.00 minutes", "1.50 minutes" }, menu.playerTimes.Select(t => t.text));
+        Assert.Equal(new[] { "1.00 minutes", "2.00 minutes", "4.00 minutes", "5.00 minutes", "61.50 minutes" }, menu.playerTimes.Select(t => t.text));
     }
 
     [Fact]

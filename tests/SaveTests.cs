@@ -148,7 +148,7 @@ public class SaveTests : Scene
             b.NewGameSceneName = "Intro";
         });
         Host.Step();
-        Assert.Equal("15.00 min", board.result.text);
+        Assert.Equal("75.00 min", board.result.text);
         Assert.Equal("You died 2 times", board.deathsResult.text);
         Assert.Equal(new float[] { 4500, 0, 0, 100, 5000 }, score.bestTimes);
         Assert.Equal(5, File.ReadAllLines(Cache("0111001101110100011000010111010001110011")).Length);

@@ -79,7 +79,7 @@ namespace Cinemachine.Utility
                 {
                     //  If we're flying backwards, we have to determine
                     // the best rotation plane
-                    if (Vector3.Dot(dir, up) > 0)
+                    if (Vector3.Dot(Vector3.forward, up) > 0)
                         dir = UnityVectorExtensions.ProjectOntoPlane(Vector3.down, up);
                     else
                         dir = UnityVectorExtensions.ProjectOntoPlane(Vector3.up, up);
