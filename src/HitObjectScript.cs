@@ -18,12 +18,12 @@ public class HitObjectScript : MonoBehaviour
         {
             Enemy e = other.GetComponent("Enemy") as Enemy;
 
-            float i = Random.value;
+            float roll = Random.value;
 
-            print(i + " " + e.ChancesOfBeingHit);
+            print(roll + " " + e.ChancesOfBeingHit);
             // Random.value lies in 0..1, so damage lands only when the roll beats the enemy's
             // chance.
-            if(i > e.ChancesOfBeingHit)
+            if(roll > e.ChancesOfBeingHit)
             {
                  e.EnemyHealth -= combat.PlayerDamage;
             }

@@ -122,7 +122,7 @@ public class MenuController : MonoBehaviour
         int current = 0;
         for (int i = 0; i < resolution.Length; i++)
         {
-            string option = (resolution[i].width + "x" + resolution[i].height).ToString();
+            string option = resolution[i].width + "x" + resolution[i].height;
             m_DropOptions.Add(option);
             if (resolution[i].width == Screen.width && resolution[i].height == Screen.height)
             {
@@ -232,8 +232,8 @@ public class MenuController : MonoBehaviour
         if (ApplySett == true)
         {
             // Options are stored as "WIDTHxHEIGHT", e.g. "1920x1080" splits into 1920 and 1080.
-            var resoluciun = m_DropOptions[m_Dropdown.value];
-            var splittedresolution = resoluciun.Split('x');
+            var chosenResolution = m_DropOptions[m_Dropdown.value];
+            var splittedresolution = chosenResolution.Split('x');
 
 
 

@@ -8,7 +8,7 @@ public class Spikes : MonoBehaviour
 {
     public bool takeFullLife;
     public bool hurtWhenFalling;
-    private playerBasicAttack playerAttack;
+    private playerBasicAttack basicAttack;
     private Health characterHealth;
 
     public bool hurtAfterTime;
@@ -22,7 +22,7 @@ public class Spikes : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        playerAttack = GameObject.FindGameObjectWithTag("Player").GetComponent("playerBasicAttack") as playerBasicAttack;
+        basicAttack = GameObject.FindGameObjectWithTag("Player").GetComponent("playerBasicAttack") as playerBasicAttack;
         characterHealth = GameObject.FindGameObjectWithTag("Player").GetComponent("Health") as Health;
     }
 
@@ -33,9 +33,9 @@ public class Spikes : MonoBehaviour
         // after a scene reload.
         if (GameObject.FindGameObjectWithTag("Player")!=null)
         {
-            if (!playerAttack)
+            if (!basicAttack)
             {
-                playerAttack = GameObject.FindGameObjectWithTag("Player").GetComponent("playerBasicAttack") as playerBasicAttack;
+                basicAttack = GameObject.FindGameObjectWithTag("Player").GetComponent("playerBasicAttack") as playerBasicAttack;
             }
             if (!characterHealth)
             {

@@ -22,10 +22,10 @@ public class executionEffect : MonoBehaviour
     void Update()
     {
         l.intensity -= 2 * Time.deltaTime;
-        float x = UnityEngine.Random.Range(3, 7);
+        float growth = UnityEngine.Random.Range(3, 7);
         tempScale = transform.localScale;
-        tempScale.x += x * Time.deltaTime;
-        tempScale.y += x * Time.deltaTime;
+        tempScale.x += growth * Time.deltaTime;
+        tempScale.y += growth * Time.deltaTime;
         transform.localScale = tempScale;
 
         Color c = sr.color;

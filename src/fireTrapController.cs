@@ -33,13 +33,13 @@ public class fireTrapController : MonoBehaviour
                 active = false;
                 activeTime = 0;
             }
-            foreach (GameObject trapFire in trapFires)
+            foreach (GameObject trap in trapFires)
             {
                 // Destroyed or unassigned entries are skipped. Every other entry needs a trapFire
                 // component with all four parts assigned.
-                if (trapFire != null)
+                if (trap != null)
                 {
-                    global::trapFire tf = trapFire.GetComponent<global::trapFire>();
+                    trapFire tf = trap.GetComponent<trapFire>();
                     GameObject fireGas = tf.fireGas;
                     GameObject fireEmbers = tf.fireEmbers;
                     GameObject trapLight = tf.fireLight;
@@ -54,11 +54,11 @@ public class fireTrapController : MonoBehaviour
         }
         else
         {
-            foreach (GameObject trapFire in trapFires)
+            foreach (GameObject trap in trapFires)
             {
-                if (trapFire != null)
+                if (trap != null)
                 {
-                    global::trapFire tf = trapFire.GetComponent<global::trapFire>();
+                    trapFire tf = trap.GetComponent<trapFire>();
                     GameObject fireGas = tf.fireGas;
                     GameObject fireEmbers = tf.fireEmbers;
                     GameObject trapLight = tf.fireLight;
@@ -78,7 +78,7 @@ public class fireTrapController : MonoBehaviour
     /// </summary>
     private void OnTriggerStay2D(Collider2D other)
     {
-        if (other.gameObject.tag.ToString() == "Player")
+        if (other.gameObject.tag == "Player")
         {
             active = true;
         }

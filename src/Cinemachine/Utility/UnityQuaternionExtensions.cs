@@ -22,22 +22,20 @@ namespace Cinemachine.Utility
             if (UnityVectorExtensions.AlmostZero(fA) || UnityVectorExtensions.AlmostZero(fB))
                 return Quaternion.Slerp(qA, qB, t); // oh well, do the best we can
 
-            // relA faces A's heading with the reference up; both rotations are then expressed
+            // reference faces A's heading with the reference up; both rotations are then expressed
             // relative to it so their Euler angles share that frame.
-            Quaternion relA = Quaternion.LookRotation(fA, up);
-            Quaternion relB = Quaternion.Inverse(relA) * qA;
+            Quaternion reference = Quaternion.LookRotation(fA, up);
+            Quaternion relA = Quaternion.Inverse(reference) * qA;
 
-            Quaternion diffB = Quaternion.Inverse(relA) * qB;
-            Vector3 vA = relB.eulerAngles;
-            Vector3 vB = diffB.eulerAngles;
+            Quaternion relB = Quaternion.Inverse(reference) * qB;
+            Vector3 vA = relA.eulerAngles;
+            Vector3 vB = relB.eulerAngles;
             // LerpAngle takes the short way round on each axis, e.g. 350 to 10 at t 0.5 gives 0,
             // not 180.
-            Quaternion res
-                = relA * Quaternion.Euler(
+            return reference * Quaternion.Euler(
                     Mathf.LerpAngle(vA.x, vB.x, t),
                     Mathf.LerpAngle(vA.y, vB.y, t),
                     Mathf.LerpAngle(vA.z, vB.z, t));
-            return res;
         }
 
         /// <summary>Normalize a quaternion</summary>
