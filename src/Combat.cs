@@ -91,7 +91,7 @@ public class Combat : MonoBehaviour
         
         // The HitObject prefab needs a HitObjectScript and a 3D Rigidbody.
         HitObjectScript hos = ThisHitObject.GetComponent("HitObjectScript") as HitObjectScript;
-        hos.combat = this.gameObject.GetComponent("Combat") as Combat;
+        hos.combat = this;
 
         Rigidbody HORB = ThisHitObject.GetComponent("Rigidbody") as Rigidbody;
             if(AnimationState == Combat.AnimationStates.AttackRight)

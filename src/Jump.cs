@@ -91,7 +91,7 @@ public class Jump : MonoBehaviour
                 {
                     // Key presses are read in FixedUpdate; a press made on a frame with no
                     // physics step is kept by Update for this step.
-                    if (keptJumpPress || (Input.GetKeyDown(keybinding.k_Jump)) || Input.GetKeyDown(KeyCode.JoystickButton1))
+                    if (keptJumpPress || Input.GetKeyDown(keybinding.k_Jump) || Input.GetKeyDown(KeyCode.JoystickButton1))
                     {
                         if (!stayInAir)
                         {

@@ -62,9 +62,9 @@ public class LanceThrowing : MonoBehaviour
             {
                 // The lance takes the prefab's own rotation, not this object's, so it does not
                 // follow the thrower's facing.
-                GameObject Lance = Instantiate(LanceObject, LanceSpawnPosition.transform.position, LanceObject.transform.rotation) as GameObject;
+                GameObject Lance = Instantiate(LanceObject, LanceSpawnPosition.transform.position, LanceObject.transform.rotation);
 
-                Debug.Log(Lance.gameObject.name);
+                Debug.Log(Lance.name);
 
                 threw = true;
             }

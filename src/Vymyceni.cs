@@ -204,14 +204,6 @@ public class Vymyceni : MonoBehaviour
     {
         // Runs each physics step. Update acts on the latest result.
         canExecute = Physics2D.OverlapCircle(transform.position, executionRadius, whatIsExecutable);
-        Collider2D ec = Physics2D.OverlapCircle(transform.position, executionRadius, whatIsExecutable);
-        if(ec != null)
-        {
-            target = ec;
-        }
-        else
-        {
-            target = null;
-        }
+        target = Physics2D.OverlapCircle(transform.position, executionRadius, whatIsExecutable);
     }
 }

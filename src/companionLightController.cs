@@ -35,8 +35,8 @@ public class companionLightController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        maxHealth = (float)playerHealth.maxHealth;
-        health = (float)playerHealth.health;
+        maxHealth = playerHealth.maxHealth;
+        health = playerHealth.health;
 
         // A health fraction of 0..1, e.g. 25 of 100 gives 0.25, a quarter-strength light. A
         // maxHealth of zero gives infinity or NaN.

@@ -138,7 +138,7 @@ public class enemyDashAttack : MonoBehaviour
                             }
                             else
                             {
-                                rb.velocity = new Vector2(0 * enemy.direction, rb.velocity.y);
+                                rb.velocity = new Vector2(0, rb.velocity.y);
                             }
                         }
                     }

@@ -27,6 +27,6 @@ public class introLightFlicker : MonoBehaviour
             sineCycle = 0f;
         }
         GetComponent<Light>().intensity = baseFlicker + ((Mathf.Sin(sineCycle * Mathf.Deg2Rad) * (flickerIntensity / 2)) + (flickerIntensity / 2));
-        GetComponent<Light>().range = baseRange + ((Mathf.Sin(sineCycle * Mathf.Deg2Rad) * (rangeIntensity / 2)) + (rangeIntensity / 2)); ;
+        GetComponent<Light>().range = baseRange + ((Mathf.Sin(sineCycle * Mathf.Deg2Rad) * (rangeIntensity / 2)) + (rangeIntensity / 2));
     }
 }

@@ -16,9 +16,7 @@ public class textPositioner : MonoBehaviour
         // moves.
         if(textPosition != null)
         {
-            Vector3 pos = this.transform.position;
-            pos = textPosition.position;
-            transform.position = pos;
+            transform.position = textPosition.position;
         }
     }
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
