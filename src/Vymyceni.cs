@@ -203,7 +203,7 @@ public class Vymyceni : MonoBehaviour
     private void FixedUpdate()
     {
         // Runs each physics step. Update acts on the latest result.
-        canExecute = Physics2D.OverlapCircle(transform.position, executionRadius, whatIsExecutable);
         target = Physics2D.OverlapCircle(transform.position, executionRadius, whatIsExecutable);
+        canExecute = target != null;
     }
 }
